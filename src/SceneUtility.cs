@@ -28,7 +28,7 @@ public static class SceneUtility {
 		return GetSceneID(SceneManager.GetActiveScene().path);
 	}
 	
-	public static Scenes GetSceneID(Scene scene)
+	public static Scenes GetSceneID(UnityEngine.SceneManagement.Scene scene)
 	{
 		return GetSceneID(scene.path);
 	}

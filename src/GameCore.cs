@@ -67,6 +67,8 @@ public class GameCore : AbstractMonoBehaviour {
 	protected override void Update()
 	{
 		base.Update();
+
+		CheckScreenshot();
 	}
 
 	private void CheckScreenshot()

@@ -49,7 +49,7 @@ public class PlayerInput : AbstractPlayerComponent {
         actions = ReInput.players.GetPlayer(0);
 
         DebugConsole.OnShowEvent += OnDebugConsoleShow;
-        DebugConsole.OnShowEvent += OnDebugConsoleHide;
+        DebugConsole.OnHideEvent += OnDebugConsoleHide;
 
         SetInputEnabled(true);
     }

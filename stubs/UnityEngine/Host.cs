@@ -42,6 +42,7 @@ namespace UnityEngine {
 		/// <summary>A fresh engine: every object gone (and equal to null), nothing registered, time 0.</summary>
 		public static void Reset() {
 			foreach (GameObject go in objects.ToList()) MarkDestroyed(go);
+			foreach (Object asset in assets.Values) asset.destroyed = true;
 			objects.Clear(); pending.Clear(); building = 0; assets.Clear(); scenes.Clear(); toDestroy.Clear();
 			loads.Clear(); keys.Clear(); clicks.Clear(); contacts.Clear(); coroutines.Clear(); log.Clear(); buttons.Clear();
 			activeScene = new SceneManagement.Scene();

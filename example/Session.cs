@@ -80,10 +80,13 @@ public static class Session {
 	public static IEnumerable<string> View() {
 		Func<Component, string> path = c => c.transform.parent == null ? c.name : c.transform.parent.name + "/" + c.name;
 		Func<IEnumerable<string>, string> join = items => string.Join(", ", items);
-		yield return "  canvas: " + join(UnityEngine.Object.FindObjectsOfType<CanvasGroup>().Select(g => path(g) + " " + g.alpha.ToString("F2")));
-		yield return "  sprites: " + join(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Select(s => path(s) + " " + s.color.a.ToString("F2")));
-		yield return "  animators: " + join(UnityEngine.Object.FindObjectsOfType<Animator>().Where(a => a.parameters.Count > 0)
-			.Select(a => path(a) + " " + string.Join(" ", a.parameters.Select(p => p.Key + "=" + p.Value))));
+		string[] lines = {
+			"  canvas: " + join(UnityEngine.Object.FindObjectsOfType<CanvasGroup>().Select(g => path(g) + " " + g.alpha.ToString("F2"))),
+			"  sprites: " + join(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Select(s => path(s) + " " + s.color.a.ToString("F2"))),
+			"  animators: " + join(UnityEngine.Object.FindObjectsOfType<Animator>().Where(a => a.parameters.Count > 0)
+				.Select(a => path(a) + " " + string.Join(" ", a.parameters.Select(p => p.Key + "=" + p.Value)))),
+		};
+		foreach (string line in lines.Where(l => !l.EndsWith(": "))) yield return line;
 		foreach (GaussianBlur blur in UnityEngine.Object.FindObjectsOfType<GaussianBlur>())
 			yield return "  blur: " + blur.Amount.ToString("F2");
 		foreach (Door door in UnityEngine.Object.FindObjectsOfType<Door>())

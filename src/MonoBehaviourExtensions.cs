@@ -45,17 +45,19 @@ public static class MonoBehaviourExtensions {
 	public static Coroutine TweenRotation(this MonoBehaviour behaviour, Quaternion start, Quaternion end, float time, Easing.Type ease, TimeManager.Layer layer, bool unscaled, Easing.UpdateHandler onUpdate = null, System.Action onComplete = null)
 	{
 		Transform transform = behaviour.transform;
-		return behaviour.StartCoroutine(tween_cr(time, ease, layer, unscaled, t => {
-			transform.rotation = t >= 1f ? end : Quaternion.Slerp(start, end, t);
-			if (onUpdate != null) onUpdate(t);
-		}, onComplete));
+		return Tween(behaviour, start, end, time, ease, layer, unscaled, q => transform.rotation = q, onUpdate, onComplete);
 	}
 
 	public static Coroutine TweenLocalRotation(this MonoBehaviour behaviour, Quaternion start, Quaternion end, float time, Easing.Type ease, TimeManager.Layer layer, bool unscaled, Easing.UpdateHandler onUpdate = null, System.Action onComplete = null)
 	{
 		Transform transform = behaviour.transform;
+		return Tween(behaviour, start, end, time, ease, layer, unscaled, q => transform.localRotation = q, onUpdate, onComplete);
+	}
+
+	private static Coroutine Tween(MonoBehaviour behaviour, Quaternion start, Quaternion end, float time, Easing.Type ease, TimeManager.Layer layer, bool unscaled, System.Action<Quaternion> set, Easing.UpdateHandler onUpdate, System.Action onComplete)
+	{
 		return behaviour.StartCoroutine(tween_cr(time, ease, layer, unscaled, t => {
-			transform.localRotation = t >= 1f ? end : Quaternion.Slerp(start, end, t);
+			set(t >= 1f ? end : Quaternion.Slerp(start, end, t));
 			if (onUpdate != null) onUpdate(t);
 		}, onComplete));
 	}

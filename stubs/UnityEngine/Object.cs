@@ -23,7 +23,6 @@ namespace UnityEngine {
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object other) { return base.Equals(other); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name; }
 
 		public static T Instantiate<T>(T original) where T : Object { return Host.Instantiate(original); }
 		public static void Destroy(Object obj) { Host.Destroy(obj); }

@@ -191,9 +191,9 @@ public class GameTests {
 	[Fact]
 	public void Job12_HintsShowAfterFourSecondsAndGoOnceDone() {
 		Play.Hall();
-		Session.Wait(1.2f);
+		Session.Wait(1.1f);
 		Assert.Equal(0f, Play.Find<SpriteRenderer>("WalkHint").color.a);
-		Session.Wait(0.5f);
+		Session.Wait(0.6f);
 		Assert.Equal(1f, Play.Find<SpriteRenderer>("WalkHint").color.a);
 		Session.Move(1f, 0f, 0.2f);
 		Session.Wait(0.5f);

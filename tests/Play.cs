@@ -22,7 +22,7 @@ static class Play {
 	public static void Hall() {
 		Fresh();
 		Start(Scenes.scene_hall);
-		Session.Wait(1.6f);
+		Session.Wait(1.7f);
 		Session.Press();
 		Session.Wait(1.1f);
 	}

@@ -269,8 +269,6 @@ namespace UnityEngine {
 			foreach (Component c in go.components) c.destroyed = true;
 		}
 
-		internal static bool HasScene(int index) { return scenes.ContainsKey(index); }
-
 		internal static AsyncOperation LoadAsync(int index) {
 			AsyncOperation load = new AsyncOperation(index);
 			loads.Add(load);

@@ -55,6 +55,13 @@ public class PlayerInput : AbstractPlayerComponent {
     }
     //--------------------------------------------------------------------------------------------------
 
+    protected override void OnDestroy() {
+        base.OnDestroy();
+        DebugConsole.OnShowEvent -= OnDebugConsoleShow;
+        DebugConsole.OnHideEvent -= OnDebugConsoleHide;
+    }
+    //--------------------------------------------------------------------------------------------------
+
     protected override void PlayerPause() {
         base.PlayerPause();
         // The state is set first, so hiding the console during a pause keeps input off.

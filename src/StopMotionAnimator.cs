@@ -28,9 +28,9 @@ public class StopMotionAnimator : AbstractMonoBehaviour {
 		{
 			// Wait for framesToSkip frames while adding to delta
 			float delta = 0f;
-			// Waits framesToSkip frames while adding up their layered time; zero or less gives
-			// Update(0) every frame, leaving the animation frozen.
-			for( int i = 0; i < framesToSkip;i++ )
+			// Waits framesToSkip frames while adding up their layered time; zero or less waits
+			// one frame, so the animation steps every frame.
+			for( int i = 0; i < framesToSkip || i == 0;i++ )
 			{
 				yield return null;
 				delta += LocalDeltaTime;

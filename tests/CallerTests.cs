@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -122,6 +123,15 @@ public class CallerTests {
 		List<float> steps = times.Zip(times.Skip(1), (a, b) => b - a).Where(d => d > 0f).ToList();
 		Assert.Equal(3, steps.Count);
 		Assert.All(steps, d => Assert.InRange(d, 4f / 60f - 0.001f, 4f / 60f + 0.001f));
+		// Zero frames to skip, as set in the inspector: it steps every frame instead of hanging in Awake.
+		GameObject go = new GameObject("Steps");
+		go.SetActive(false);
+		Animator everyFrame = go.AddComponent<Animator>();
+		go.AddComponent<StopMotionAnimator>().framesToSkip = 0;
+		Assert.True(Task.Run(() => go.SetActive(true)).Wait(2000));
+		Host.Step();
+		Host.Step();
+		Assert.InRange(everyFrame.playbackTime, 2f / 60f - 0.001f, 2f / 60f + 0.001f);
 	}
 
 	[Fact]

@@ -9,12 +9,12 @@ using UnityEngine;
 public abstract class AbstractMonoBehaviour : MonoBehaviour, ISerializable {
 
 	// Time related variables
-	[System.NonSerialized] protected bool cd;
+	[System.NonSerialized] protected bool unscaledTime;
 	/// <summary>
 	/// The time layer and flag passed to every TimeManager call below; subclasses set these to
 	/// choose which game clock this object runs on.
 	/// </summary>
-	[System.NonSerialized] protected TimeManager.Layer ce;
+	[System.NonSerialized] protected TimeManager.Layer timeLayer;
 
 	//----------------------------------------------------------------------
 	// UNITY CALLBACKS
@@ -140,7 +140,7 @@ public abstract class AbstractMonoBehaviour : MonoBehaviour, ISerializable {
 		get {
 			// Delta for this object's time layer; all waits and tweens here read this same source
 			// so they pause and scale together.
-			return TimeManager.Delta.GetDelta( ce, cd );
+			return TimeManager.Delta.GetDelta( timeLayer, unscaledTime );
 		}
 	}
 
@@ -148,24 +148,24 @@ public abstract class AbstractMonoBehaviour : MonoBehaviour, ISerializable {
     {
         // Goes through TimeManager with this object's layer, so the wait follows layered game
         // time, unlike Unity's WaitForSeconds.
-        return TimeManager.WaitForSeconds( this, seconds, ce, cd );
+        return TimeManager.WaitForSeconds( this, seconds, timeLayer, unscaledTime );
     }
 
 	public Coroutine TweenValue( float start, float end, float time, Easing.Type ease, Easing.UpdateHandler onUpdateCallback, System.Action onCompleteCallback = null )
     {
         // Every tween passes the layer and flag on, so it speeds up, slows down or pauses together
         // with LocalDeltaTime.
-        return MonoBehaviourExtensions.TweenValue( this, start, end, time, ease, onUpdateCallback, ce, cd, onCompleteCallback );
+        return MonoBehaviourExtensions.TweenValue( this, start, end, time, ease, onUpdateCallback, timeLayer, unscaledTime, onCompleteCallback );
     }
 
     public Coroutine TweenPosition( Nullable3 start, Nullable3 end, float time, Easing.Type ease, Easing.UpdateHandler onUpdateCallback = null, System.Action onCompleteCallback = null )
 	{
-        return MonoBehaviourExtensions.TweenPosition( this, start, end, time, ease, ce, cd, onUpdateCallback, onCompleteCallback );
+        return MonoBehaviourExtensions.TweenPosition( this, start, end, time, ease, timeLayer, unscaledTime, onUpdateCallback, onCompleteCallback );
 	}
 
 	public Coroutine TweenLocalPosition( Nullable3 start, Nullable3 end, float time, Easing.Type ease, Easing.UpdateHandler onUpdateCallback = null, System.Action onCompleteCallback = null )
 	{
-        return MonoBehaviourExtensions.TweenLocalPosition( this, start, end, time, ease, ce, cd, onUpdateCallback, onCompleteCallback );
+        return MonoBehaviourExtensions.TweenLocalPosition( this, start, end, time, ease, timeLayer, unscaledTime, onUpdateCallback, onCompleteCallback );
 	}
 
     /// <summary>
@@ -175,72 +175,72 @@ public abstract class AbstractMonoBehaviour : MonoBehaviour, ISerializable {
     [System.Obsolete("Use TweenPosition(Nullable3) instead.", true)]
     public Coroutine TweenPositionX( float start, float end, float time, Easing.Type ease, Easing.UpdateHandler onUpdateCallback = null, System.Action onCompleteCallback = null )
     {
-        return MonoBehaviourExtensions.TweenPosition( this, new Nullable3( start, null, null ), new Nullable3( end, null, null ), time, ease, ce, cd, onUpdateCallback, onCompleteCallback );
+        return MonoBehaviourExtensions.TweenPosition( this, new Nullable3( start, null, null ), new Nullable3( end, null, null ), time, ease, timeLayer, unscaledTime, onUpdateCallback, onCompleteCallback );
     }
 
     [System.Obsolete("Use TweenLocalPosition(Nullable3) instead.", true)]
     public Coroutine TweenLocalPositionX( float start, float end, float time, Easing.Type ease, Easing.UpdateHandler onUpdateCallback = null, System.Action onCompleteCallback = null )
     {
-        return MonoBehaviourExtensions.TweenLocalPosition( this, new Nullable3( start, null, null ), new Nullable3( end, null, null ), time, ease, ce, cd, onUpdateCallback, onCompleteCallback );
+        return MonoBehaviourExtensions.TweenLocalPosition( this, new Nullable3( start, null, null ), new Nullable3( end, null, null ), time, ease, timeLayer, unscaledTime, onUpdateCallback, onCompleteCallback );
     }
 
     [System.Obsolete("Use TweenPosition(Nullable3) instead.", true)]
     public Coroutine TweenPositionY( float start, float end, float time, Easing.Type ease, Easing.UpdateHandler onUpdateCallback = null, System.Action onCompleteCallback = null )
     {
-        return MonoBehaviourExtensions.TweenPosition( this, new Nullable3( null, start, null ), new Nullable3( null, end, null ), time, ease, ce, cd, onUpdateCallback, onCompleteCallback );
+        return MonoBehaviourExtensions.TweenPosition( this, new Nullable3( null, start, null ), new Nullable3( null, end, null ), time, ease, timeLayer, unscaledTime, onUpdateCallback, onCompleteCallback );
     }
 
     [System.Obsolete("Use TweenLocalPosition(Nullable3) instead.", true)]
     public Coroutine TweenLocalPositionY( float start, float end, float time, Easing.Type ease, Easing.UpdateHandler onUpdateCallback = null, System.Action onCompleteCallback = null )
     {
-        return MonoBehaviourExtensions.TweenLocalPosition( this, new Nullable3( null, start, null ), new Nullable3( null, end, null ), time, ease, ce, cd, onUpdateCallback, onCompleteCallback );
+        return MonoBehaviourExtensions.TweenLocalPosition( this, new Nullable3( null, start, null ), new Nullable3( null, end, null ), time, ease, timeLayer, unscaledTime, onUpdateCallback, onCompleteCallback );
     }
 
     [System.Obsolete("Use TweenPosition(Nullable3) instead.", true)]
     public Coroutine TweenPositionZ( float start, float end, float time, Easing.Type ease, Easing.UpdateHandler onUpdateCallback = null, System.Action onCompleteCallback = null )
     {
-        return MonoBehaviourExtensions.TweenPosition( this, new Nullable3( null, null, start ), new Nullable3( null, null, end ), time, ease, ce, cd, onUpdateCallback, onCompleteCallback );
+        return MonoBehaviourExtensions.TweenPosition( this, new Nullable3( null, null, start ), new Nullable3( null, null, end ), time, ease, timeLayer, unscaledTime, onUpdateCallback, onCompleteCallback );
     }
 
     [System.Obsolete("Use TweenLocalPosition(Nullable3) instead.", true)]
     public Coroutine TweenLocalPositionZ( float start, float end, float time, Easing.Type ease, Easing.UpdateHandler onUpdateCallback = null, System.Action onCompleteCallback = null )
     {
-        return MonoBehaviourExtensions.TweenLocalPosition( this, new Nullable3( null, null, start ), new Nullable3( null, null, end ), time, ease, ce, cd, onUpdateCallback, onCompleteCallback );
+        return MonoBehaviourExtensions.TweenLocalPosition( this, new Nullable3( null, null, start ), new Nullable3( null, null, end ), time, ease, timeLayer, unscaledTime, onUpdateCallback, onCompleteCallback );
     }
 
     public Coroutine TweenRotation( Quaternion start, Quaternion end, float time, Easing.Type ease, Easing.UpdateHandler onUpdateCallback = null, System.Action onCompleteCallback = null )
 	{
-        return MonoBehaviourExtensions.TweenRotation( this, start, end, time, ease, ce, cd, onUpdateCallback, onCompleteCallback );
+        return MonoBehaviourExtensions.TweenRotation( this, start, end, time, ease, timeLayer, unscaledTime, onUpdateCallback, onCompleteCallback );
 	}
 
     public Coroutine TweenLocalRotation( Quaternion start, Quaternion end, float time, Easing.Type ease, Easing.UpdateHandler onUpdateCallback = null, System.Action onCompleteCallback = null )
     {
-        return MonoBehaviourExtensions.TweenLocalRotation( this, start, end, time, ease, ce, cd, onUpdateCallback, onCompleteCallback );
+        return MonoBehaviourExtensions.TweenLocalRotation( this, start, end, time, ease, timeLayer, unscaledTime, onUpdateCallback, onCompleteCallback );
     }
 
 	public Coroutine TweenEulerAngles( Nullable3 start, Nullable3 end, float time, Easing.Type ease, Easing.UpdateHandler onUpdateCallback = null, System.Action onCompleteCallback = null )
     {
-        return MonoBehaviourExtensions.TweenEulerAngles( this, start, end, time, ease, ce, cd, onUpdateCallback, onCompleteCallback );
+        return MonoBehaviourExtensions.TweenEulerAngles( this, start, end, time, ease, timeLayer, unscaledTime, onUpdateCallback, onCompleteCallback );
     }
 
 	public Coroutine TweenLocalEulerAngles( Nullable3 start, Nullable3 end, float time, Easing.Type ease, Easing.UpdateHandler onUpdateCallback = null, System.Action onCompleteCallback = null )
     {
-		return MonoBehaviourExtensions.TweenLocalEulerAngles( this, start, end, time, ease, ce, cd, onUpdateCallback, onCompleteCallback );
+		return MonoBehaviourExtensions.TweenLocalEulerAngles( this, start, end, time, ease, timeLayer, unscaledTime, onUpdateCallback, onCompleteCallback );
     }
 
 	public Coroutine TweenRotation2D( float start, float end, float time, Easing.Type ease, Easing.UpdateHandler onUpdateCallback = null, System.Action onCompleteCallback = null )
 	{
 		// Only the z angle is tweened, since a 2D object turns about z; x and y stay null.
-		return MonoBehaviourExtensions.TweenEulerAngles( this, new Nullable3( null, null, start ), new Nullable3( null, null, end ), time, ease, ce, cd, onUpdateCallback, onCompleteCallback );
+		return MonoBehaviourExtensions.TweenEulerAngles( this, new Nullable3( null, null, start ), new Nullable3( null, null, end ), time, ease, timeLayer, unscaledTime, onUpdateCallback, onCompleteCallback );
 	}
 	
 	public Coroutine TweenLocalRotation2D( float start, float end, float time, Easing.Type ease, Easing.UpdateHandler onUpdateCallback = null, System.Action onCompleteCallback = null )
 	{
-		return MonoBehaviourExtensions.TweenLocalEulerAngles( this, new Nullable3( null, null, start ), new Nullable3( null, null, end ), time, ease, ce, cd, onUpdateCallback, onCompleteCallback );
+		return MonoBehaviourExtensions.TweenLocalEulerAngles( this, new Nullable3( null, null, start ), new Nullable3( null, null, end ), time, ease, timeLayer, unscaledTime, onUpdateCallback, onCompleteCallback );
 	}
 	
 	public Coroutine TweenScale( Nullable3 start, Nullable3 end, float time, Easing.Type ease, Easing.UpdateHandler onUpdateCallback = null, System.Action onCompleteCallback = null )
     {
-		return MonoBehaviourExtensions.TweenScale( this, start, end, time, ease, ce, cd, onUpdateCallback, onCompleteCallback );
+		return MonoBehaviourExtensions.TweenScale( this, start, end, time, ease, timeLayer, unscaledTime, onUpdateCallback, onCompleteCallback );
     }
 }

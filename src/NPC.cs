@@ -136,8 +136,8 @@ public class NPC : AbstractMonoBehaviour {
     //--------------------------------------------------------------------------
 
     void UpdateDirection() {
-        // Depends on enum order: Right (0) keeps scale x at 1 and Left mirrors with -1.
-        _animator.transform.SetScale(x: (int)_direction == 0 ? 1 : -1);
+        // Right keeps scale x at 1 and Left mirrors with -1.
+        _animator.transform.SetScale(x: _direction == Direction.Right ? 1 : -1);
     }
     //--------------------------------------------------------------------------
 

@@ -46,8 +46,7 @@ public class PlayerMotor : AbstractPlayerComponent {
     //------------------------------------------------------------------
 
     void HandleInput() {
-        // 3 and 4 are the Rewired action ids for the two movement axes.
-        Vector2 axis = player.Input.actions.GetAxis2D(3, 4);
+        Vector2 axis = player.Input.actions.GetAxis2D(InputActions.Gameplay_MoveX, InputActions.Gameplay_MoveY);
 
         Walking = axis.magnitude > MIN_LOOK_MAGNITUDE;
 

@@ -17,7 +17,7 @@ public class PlayerVoiceController : AbstractPlayerComponent {
             return;
         }
 
-        var control = player.Input.actions.GetAxis2D(7, 8);
+        var control = player.Input.actions.GetAxis2D(InputActions.Voice_VoiceX, InputActions.Voice_VoiceY);
         // Talking requires standing still. NPCs read this flag to start an exchange.
         Talking = control.magnitude > 0.01f && !player.Motor.Walking;
 

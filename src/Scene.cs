@@ -41,7 +41,7 @@ public class Scene : AbstractMonoBehaviour {
             AllowInteraction = false;
             _titleScreen = FindObjectOfType<TitleScreen>();
             if (_titleScreen == null) {
-                _titleScreen = Instantiate(Resources.Load<TitleScreen>("UI/TitleScreen"));
+                _titleScreen = Instantiate(Resources.Load<TitleScreen>(TitleScreen.PATH));
                 _titleScreen.Init(OnTitleScreenFinish);
             }
         }

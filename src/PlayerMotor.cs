@@ -51,11 +51,11 @@ public class PlayerMotor : AbstractPlayerComponent {
         Walking = axis.magnitude > MIN_LOOK_MAGNITUDE;
 
         if(Walking) {
-            // With LOOK_SPEED 5 at 60 fps, direction and power close about 8% of the gap each
-            // frame.
+            // With LOOK_SPEED and POWER_SPEED_WALK at 5 and 60 fps, direction and power close about
+            // 8% of the gap each frame.
             _lookDirection = Vector2.Lerp(_lookDirection, axis.normalized, LocalDeltaTime * LOOK_SPEED);
 
-            _movePower = Mathf.Lerp(_movePower, 1f, LocalDeltaTime * LOOK_SPEED);
+            _movePower = Mathf.Lerp(_movePower, 1f, LocalDeltaTime * POWER_SPEED_WALK);
         } else {
             // Stopping decays faster, about 17% of the remaining power per frame at 60 fps.
             _movePower = Mathf.Lerp(_movePower, 0f, LocalDeltaTime * POWER_SPEED_STOP);

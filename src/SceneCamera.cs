@@ -65,9 +65,7 @@ public class SceneCamera : AbstractMonoBehaviour {
         float t = 0f;
         while (t < 1f) {
             // Maps t over one second to a blur falling from 1 to 0, so t 0.25 gives 0.75.
-            float val = t / 1f;
-            val = 1f - val;
-            SetBlur(val);
+            SetBlur(1f - t);
 
             t += LocalDeltaTime;
             yield return null;

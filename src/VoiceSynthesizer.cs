@@ -107,7 +107,7 @@ public class VoiceSynthesizer : AbstractMonoBehaviour {
     //------------------------------------------------------------------
 
     float Sin(double phase) {
-        return GAIN * Mathf.Sin((float)_phase);
+        return GAIN * Mathf.Sin((float)phase);
     }
     //------------------------------------------------------------------
 
@@ -124,7 +124,7 @@ public class VoiceSynthesizer : AbstractMonoBehaviour {
     float Saw(double phase) {
         // PingPong with length 1 over a 0 to 2π phase gives about 3.1 rises and falls per cycle,
         // ranging from 0 to 0.05.
-        return (float)(0.05f * Mathf.PingPong((float)phase, 1f));
+        return GAIN * Mathf.PingPong((float)phase, 1f);
     }
     //------------------------------------------------------------------
 
